@@ -92,7 +92,7 @@ public class People : MonoBehaviour
 		InitResource.Data[] items = gameObject.GetComponent<InitResource> ().dataInitResources;
 		if (items != null) {
 			for (int i = 0; i < items.Length; i++) {
-				UI_GameCanvas.controller.BackpackPanel.PutBackpackItem (items [i].resourceObj.GetComponent<SpriteRenderer> ().sprite, items [i].count, items [i].resourceObj);			
+				UI_GameCanvas.controller.BackpackPanel.PutBackpackItem (items [i].resourceObj.GetComponent<SpriteRenderer> ().sprite, items [i].count, items [i].resourceObj, 1);			
 			}
 			DataManager.Instance.SaveGameData ();
 		}			
@@ -440,7 +440,7 @@ public class People : MonoBehaviour
 		while (HP > 0 && exploreMap != null) {
 			Enemy enemy = getNearestEnemy ();
 			if (enemy != null) {
-				if (UI_GameCanvas.controller.ExporePanel.isPrimaryWeaponToggle.isOn && primaryWeapon && enemy.distanceToPlayer <= primaryWeapon.weaponData.Distance && !isAttackProgress (lastPrimaryWeaponAttackTime, primaryWeapon.weaponData.Interval) && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (primaryWeaponBulletID, 1)) {
+				if (UI_GameCanvas.controller.ExporePanel.isPrimaryWeaponToggle.isOn && primaryWeapon && enemy.distanceToPlayer <= primaryWeapon.weaponData.Distance && !isAttackProgress (lastPrimaryWeaponAttackTime, primaryWeapon.weaponData.Interval) && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (primaryWeaponBulletID, 1, true)) {
 					lastPrimaryWeaponAttackTime = Time.time;
 					if (primaryWeapon.tag == "Mult") {
 						exploreMap.DamageToRange (primaryWeapon.weaponData.Distance, primaryWeapon.weaponData.Attack * (1f + CareerController.Instance.people.peopleData.Firearms / 10f), Weapon.Type.PrimaryWeapon);
@@ -449,7 +449,7 @@ public class People : MonoBehaviour
 					}
 					float value = UI_GameCanvas.controller.EquipmentPanel.ResetWeaponLoss (Weapon.Type.PrimaryWeapon);
 					UI_GameCanvas.controller.ExporePanel.primaryWeapon.UseWeapon (value);
-				} else if (UI_GameCanvas.controller.ExporePanel.isSecondWeaponToggle.isOn && secondWeapon && enemy.distanceToPlayer <= secondWeapon.weaponData.Distance && !isAttackProgress (lastSecondWeaponAttackTime, secondWeapon.weaponData.Interval) && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (secondWeaponBulletID, 1)) {
+				} else if (UI_GameCanvas.controller.ExporePanel.isSecondWeaponToggle.isOn && secondWeapon && enemy.distanceToPlayer <= secondWeapon.weaponData.Distance && !isAttackProgress (lastSecondWeaponAttackTime, secondWeapon.weaponData.Interval) && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (secondWeaponBulletID, 1, true)) {
 					lastSecondWeaponAttackTime = Time.time;
 					enemy.BeAttacked (Weapon.Type.SecondWeapon, secondWeapon.weaponData.Attack * (1f + CareerController.Instance.people.peopleData.Firearms / 10f));
 					float value = UI_GameCanvas.controller.EquipmentPanel.ResetWeaponLoss (Weapon.Type.SecondWeapon);
@@ -581,7 +581,7 @@ public class People : MonoBehaviour
 		float willMoveDistance = Vector3.Distance (transform.position, target); 
 		float moveDistance = 0;
 		while (willMoveDistance > 0) {
-			if (useVehicleGas == null || (useVehicleGas != null && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (useVehicleGas.ID, currentVehicle.vehicleData.FuelConsumption))) {
+			if (useVehicleGas == null || (useVehicleGas != null && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (useVehicleGas.ID, currentVehicle.vehicleData.FuelConsumption, true))) {
 				ResetFatigue (0.003f);
 				moveDistance = 0.5f * moveSpeed * 0.1f / OverweightPercentage ();
 				transform.position += direction * moveDistance;

@@ -122,7 +122,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     const string key_AdditionalStatus = "KEY_ADDITIONAL_STATUS";
     public People.AdditionalStatus GetAdditionalStateus()
     {
-        return (People.AdditionalStatus)PlayerPrefs.GetInt(key_AdditionalStatus, (int)People.AdditionalStatus.ADDITION_NONE);
+        return (People.AdditionalStatus)PlayerPrefs.GetInt(key_AdditionalStatus, 0);
     }
 
     const string key_GoodEvil = "KEY_GOODEVIL";

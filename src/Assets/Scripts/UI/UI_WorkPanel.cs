@@ -275,7 +275,7 @@ public class UI_WorkPanel : MonoBehaviour
 
         if (manual.UseSpecialObject != null)
         {
-            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(manual.UseSpecialObject.GetComponent<BaseObject>().ID, 1))
+            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(manual.UseSpecialObject.GetComponent<BaseObject>().ID, 1, false))
             {
                 if (isChinese)
                 {
@@ -303,7 +303,7 @@ public class UI_WorkPanel : MonoBehaviour
         for (int i = 0; i < manual.NeedResources.Length; i++)
         {
             BaseObject _t = manual.NeedResources[i].NeedObjs.GetComponent<BaseObject>();
-            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(_t.ID, manual.NeedResources[i].NeedCount * makeCount))
+            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(_t.ID, manual.NeedResources[i].NeedCount * makeCount, false))
             {
                 if (isChinese)
                 {

@@ -64,7 +64,7 @@ public class UI_IAPPanel : MonoBehaviour
             if(LocalizationManager.instance.IsChinese())
             {
                 IAPDatas[i].NameTxt.text = IAPDatas[i].NameCN;
-                if(OutputPlatform.controller.platform == OutputPlatform.Platform.WEIXIN)
+                if(OutputPlatform.controller.platform == OutputPlatform.PlatformType.TapTap)
                 {
                     IAPDatas[i].ValueTxt.text = IAPDatas[i].ValueCN;
                 }
