@@ -51,14 +51,7 @@ namespace UnityEngine
             {
                 try { m(); } catch (Exception e) { ReportException(e); }
             }
-            foreach (MonoBehaviour b in behaviours.ToList())
-            {
-                if (b.awoken && !b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    b.SendMessage("Start");
-                }
-            }
+            runStarts();
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) b.SendMessage("Update");
             foreach (Coroutine c in coroutines.ToList())
@@ -72,6 +65,30 @@ namespace UnityEngine
             }
             processDestroyQueue();
             PlayerPrefs.Save();
+        }
+
+        /// <summary>A user's input (a click, a drag) within a frame: after the pending Starts, before the end of the frame; time does not move.</summary>
+        public static void Input(Action input)
+        {
+            runStarts();
+            try { input(); }
+            finally
+            {
+                processDestroyQueue();
+                PlayerPrefs.Save();
+            }
+        }
+
+        static void runStarts()
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (b.awoken && !b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
+                {
+                    b.started = true;
+                    b.SendMessage("Start");
+                }
+            }
         }
 
         internal static void ReportException(Exception e)
