@@ -146,15 +146,15 @@ namespace WeekendStory
             var item = g.GetComponent<Item>();
             if (item != null)
             {
-                output.AppendLine(path + ": " + describe(item));
+                output.AppendLine(path + ": " + Describe(item));
                 return;
             }
             var map = g.GetComponent<Map>();
-            if (map != null) output.AppendLine("(map) " + path + " at " + g.transform.localPosition + (map.status == Map.Status.Normal ? string.Empty : " " + map.status));
+            var button = g.GetComponent<Button>();
+            if (map != null) output.Append("(map) ");
+            if (button != null) output.AppendLine("[" + path + "]" + (button.interactable ? string.Empty : " (off)") + (map == null ? string.Empty : " at " + g.transform.localPosition + (map.status == Map.Status.Normal ? string.Empty : " " + map.status)));
             var people = g.GetComponent<People>();
             if (people != null) output.AppendLine("(you) " + path + " at " + g.transform.localPosition);
-            var button = g.GetComponent<Button>();
-            if (button != null && map == null) output.AppendLine("[" + path + "]" + (button.interactable ? string.Empty : " (off)"));
             var toggle = g.GetComponent<Toggle>();
             if (toggle != null) output.AppendLine((toggle.isOn ? "[x] " : "[ ] ") + path + (toggle.interactable ? string.Empty : " (off)"));
             var field = g.GetComponent<InputField>();
@@ -167,7 +167,7 @@ namespace WeekendStory
             foreach (Transform child in g.transform) look(child.gameObject, path + "/" + child.name, output);
         }
 
-        static string describe(Item item)
+        public static string Describe(Item item)
         {
             if (item.resourceObj == null) return item.IsLock() ? "(closed)" : "(empty)";
             BaseObject b = item.resourceObj.GetComponent<BaseObject>();

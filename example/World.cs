@@ -164,7 +164,7 @@ namespace WeekendStory
             var zombie = Node("Zombie", prefabs).AddComponent<Enemy>();
             zombie.enemyData = new Enemy.Data
             {
-                Name = "Zombie", NameCN = "僵尸", HP = 60, Attack = 14, AttackInterval = 2, AttackDistance = 0.6f, MoveSpeed = 0.5f, PeopleAdditionalProbability = 0.1f,
+                Name = "Zombie", NameCN = "僵尸", HP = 40, Attack = 10, AttackInterval = 2, AttackDistance = 0.6f, MoveSpeed = 0.5f, PeopleAdditionalProbability = 0.1f,
                 Drops = new[] { new Enemy.DropResource { DropObj = items["Bullet"], DropCount = 5, Probability = 0.5f } }
             };
 
@@ -178,14 +178,14 @@ namespace WeekendStory
             Map forest = map("Forest", "Forest", "森林", Map.Type.Normal, 4, 1, "Wood, food and danger.", "木头、食物和危险。");
             forest.mapData.LimitStart = 0;
             forest.mapData.LimitEnd = 22;
-            forest.mapData.EnemyProbability = 0.3f;
+            forest.mapData.EnemyProbability = 0.1f;
             forest.mapData.ResourcesToBeFounds = new[] { found("Wood", 2, 0.5f), found("Apple", 2, 0.4f), found("RawMeat", 1, 0.3f) };
             forest.mapData.ContainerBeFounds = new[] { new Map.ContainerBeFound { Name = "Box", NameCN = "箱子", probability = 0.8f, resourcesToBeFounds = new[] { found("Bullet", 10, 0.8f), found("BloodBag", 1, 0.5f), found("OldMap", 1, 0.5f) } } };
             forest.mapData.OtherPeopleBeFounds = new[]
             {
                 new Map.OtherPeopleBeFound
                 {
-                    Name = "Stranger", NameCN = "陌生人", Describe = "He asks for an apple.", DescribeCN = "他想要一个苹果。", getGoodEvil = 5, probability = 0.6f,
+                    Name = "Stranger", NameCN = "陌生人", Describe = "He asks for an apple.", DescribeCN = "他想要一个苹果。", getGoodEvil = 5, probability = 1f,
                     resourcesToBeFounds = new[] { found("Seed", 2, 1f), found("Scrap", 2, 0.5f) },
                     specialObject = new Map.SpecialObject { specialObj = items["Apple"], needCount = 1, isSpecialObjReduce = true }
                 }
@@ -200,7 +200,7 @@ namespace WeekendStory
             camp.mapData.Tasks = new[]
             {
                 task("Firewood", Task.Type.Collect, "Firewood", "柴火", "Bring two pieces of wood.", "带来两个木头。", 0, items["Wood"], 2, "Knapsack", 1, "Bullet", 10),
-                task("Hunt", Task.Type.Kill, "Hunt", "狩猎", "Kill a zombie.", "消灭一个僵尸。", 10, zombie.gameObject, 1, "Amulet", 1)
+                task("Medic", Task.Type.Collect, "Medic", "医疗", "Bring a blood bag. Only for the good.", "带来一个血包。只给善良的人。", 10, items["BloodBag"], 1, "Amulet", 1)
             };
             tasks.allTasksList = new List<Task>(camp.mapData.Tasks);
 

@@ -59,7 +59,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.stopped || c.done);
             foreach (Invocation i in invocations.ToList())
             {
-                if (!invocations.Contains(i) || Time.timeAsDouble < i.at) continue;
+                if (!invocations.Contains(i) || Time.timeAsDouble < i.at - Time.Epsilon) continue;
                 if (i.rate > 0) i.at += i.rate; else invocations.Remove(i);
                 i.target.SendMessage(i.method);
             }

@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             if (Engine.frameCount <= yieldFrame) return false;
             if (waitFor != null) return waitFor.done || waitFor.stopped;
-            return Time.timeAsDouble >= resumeAt;
+            return Time.timeAsDouble >= resumeAt - Time.Epsilon;
         }
 
         internal void Step()

@@ -69,6 +69,8 @@ namespace UnityEngine
     public static class Time
     {
         static double now;
+        /// <summary>Waits end within this of their time (frames add up with rounding).</summary>
+        internal const double Epsilon = 1e-4;
         public static float time { get { return (float)now; } }
         internal static double timeAsDouble { get { return now; } }
         public static float deltaTime { get; private set; }
