@@ -239,7 +239,7 @@ namespace UnityEngine
                 if (t == typeof(MonoBehaviour)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = t.Assembly == engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized);
+                    bool serialized = t.Assembly == engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.Attributes & FieldAttributes.NotSerialized) == 0);
                     if (serialized && !f.IsInitOnly) f.SetValue(target, copyValue(f.GetValue(source), map));
                 }
             }
