@@ -329,10 +329,13 @@ public class JobTests : Play
         CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
         try
         {
-            game = new Game();
+            game = new Game(OutputPlatform.PlatformType.TapTap);
             NewGame();
             Has(Do("click Canvas/Map/Content/Forest"), "MapPanel/Name: 森林", "MapPanel/Operation/Text: 探索", "Top/Weather: 春");
             Has(Do("click Canvas/Bag"), "Cell_0: 苹果 x3");
+            Do("click Canvas/EquipmentPanel/Close");
+            TravelTo("Shop");
+            Has(Operate("Shop"), "Product0/Name: 补给包", "Product0/Price: ¥6", "Product0/Contents: 子弹x30,血包x2");
         }
         finally
         {

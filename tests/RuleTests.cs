@@ -164,10 +164,31 @@ public class RuleTests : Play
         Assert.DoesNotContain(zombie, forest.triggerEnemys);
         for (int i = 0; i < 40 && people.HP == 100; i++) Do("wait 0.5");
         Has(Do("wait 0.5"), "Attack by Zombie reduced HP by 4");
+        people.HP = 50;
+        Has(Do("click Canvas/ExplorePanel/Medicine"), "ExplorePanel/Medicine/Count: 1");
+        Assert.Equal(80f, people.HP);
         people.HP = 0;
         Has(Do("wait 0.6"), "You dead explore fail!", "Canvas/ResurrectionPrompt");
         Assert.Empty(forest.triggerEnemys);
         Assert.Empty(forest.triggerFindresources);
+    }
+
+    [Fact]
+    public void Shooting_TakesABulletAShot_AndWearsTheGun()
+    {
+        NewGame();
+        Do("click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Use", "click Canvas/EquipmentPanel/Close");
+        TravelTo("Forest");
+        Map forest = game.Find("Canvas/Map/Content/Forest").GetComponent<Map>();
+        forest.mapData.EnemyProbability = 1;
+        Operate("Forest");
+        Do("toggle Canvas/ExplorePanel/Primary/Use");
+        for (int i = 0; i < 40 && forest.triggerEnemys.Count == 0; i++) Do("wait 0.5");
+        Has(Do("wait 0.5"), "Attack Zombie (PrimaryWeapon) damage 48");
+        float shots = 20 - canvas.BackpackPanel.GetItemsRescoureCount("Bullet");
+        Assert.True(shots >= 1);
+        Has(Screen, "ExplorePanel/Primary/Bullets: " + (20 - shots));
+        Assert.Equal(1f - shots * 0.005f, canvas.EquipmentPanel.PrimaryWeapon.completeImg.fillAmount, 4);
     }
 
     [Fact]
