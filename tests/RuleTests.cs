@@ -64,6 +64,16 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void Medicine_CuresTheStatusItsTypeNames()
+    {
+        NewGame("Doctor");
+        people.additionalStatus = People.AdditionalStatus.Cold | People.AdditionalStatus.Poisoning;
+        people.HP = 50;
+        Has(Do("click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_1", "click Canvas/BackpackPanel/Use", "wait 0.1"), "Top/Status: Poisoning", "Cell_1: (empty)");
+        Assert.Equal(55f, people.HP, 0);
+    }
+
+    [Fact]
     public void Wear_WalkingWearsShoesUntilTheyBreak_TheRepairKitMends()
     {
         NewGame("Doctor");
