@@ -202,6 +202,8 @@ public class JobTests : Play
         Has(Do("click Canvas/Vehicle"), "FoundPanel/From: Car", "[Canvas/FoundPanel/ExitVehicle]");
         Do("click Canvas/FoundPanel/Close", "click Canvas/Map/Content/Airdrop", "click Canvas/MapPanel/Go", "wait 1");
         Assert.Equal(1f, canvas.BackpackPanel.GetItemsRescoureCount("Fuel"));
+        Has(Operate("Airdrop"), "Supply0/Name: Airdrop");
+        Do("click Canvas/SupplyPanel/Close");
         Do("click Canvas/Map/Content/Farm", "click Canvas/MapPanel/Go", "wait 1");
         Has(Screen, "Canvas/NoGasPrompt");
         Assert.Equal(0f, canvas.BackpackPanel.GetItemsRescoureCount("Fuel"));
