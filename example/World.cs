@@ -61,7 +61,6 @@ namespace WeekendStory
             item("Wood", "Wood", "木头", Sort.Type.Naturals, 1, 1, 20);
             item("Scrap", "Scrap", "废料", Sort.Type.Naturals, 1, 0.5f, 20);
             item("Seed", "Seed", "种子", Sort.Type.Naturals, 1, 0.05f, 20);
-            item("RepairKit", "Repair Kit", "修理工具", Sort.Type.Tool, 20, 1);
             item("CarKey", "Car Key", "车钥匙", Sort.Type.Other, 5, 0.05f);
             item("Fuel", "Fuel", "汽油", Sort.Type.Other, 5, 1, 20);
             item("Amulet", "Amulet", "护身符", Sort.Type.Other, 50, 0.1f);
@@ -70,6 +69,10 @@ namespace WeekendStory
             breakUp.limetBreakCount = 1;
             breakUp.breakUseTime = 20;
             breakUp.breakUpData = new[] { new BreakUp.Data { ProduceObject = items["Scrap"], Count = 2 }, new BreakUp.Data { ProduceObject = items["Wood"], Count = 1 } };
+            var kit = item("RepairKit", "Repair Kit", "修理工具", Sort.Type.Tool, 20, 1).AddComponent<BreakUp>();    // wears 10% a repair, so it can be had worn
+            kit.limetBreakCount = 1;
+            kit.breakUseTime = 10;
+            kit.breakUpData = new[] { new BreakUp.Data { ProduceObject = items["Scrap"], Count = 2 } };
         }
 
         void fillObjectLists(BaseObjectManager objects)

@@ -128,10 +128,12 @@ public class JobTests : Play
     {
         NewGame();
         Has(Do("click Canvas/Bag"), "BackpackPanel/Weight: 15.55/50");
+        Has(Do("click Canvas/BackpackPanel/Grid/Cell_0"), "SelectWeight: 0.60");
         people.satiety = 50;
         Has(Do("click Canvas/BackpackPanel/Grid/Cell_0", "click Canvas/BackpackPanel/Use"), "Cell_0: Apple x2");
         Assert.Equal(65f, people.satiety);
         Has(Do("hold Canvas/BackpackPanel/Grid/Cell_0"), "ItemInfo/Text: HP:2");
+        Has(Do("hold Canvas/BackpackPanel/Grid/Cell_5"), "Weight:4.00");
         Has(Do("click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Use"), "PrimaryWeapon: Rifle x1", "Cell_3: (empty)");
         Do("click Canvas/BackpackPanel/Grid/Cell_4", "click Canvas/BackpackPanel/Split", "click Canvas/SplitPanel/More", "click Canvas/SplitPanel/Split");
         Has(Screen, "Cell_4: Bullet x18", "Cell_3: Bullet x2");

@@ -46,11 +46,13 @@ public class RuleTests : Play
         Assert.False(canvas.BreakUpPanel.breakAHalfObj.activeSelf);
         Assert.Equal("Old Radio x1 100%", Game.Describe(cell(6)));
 
-        cell(6).completeImg.fillAmount = 0.1f;
-        Do("click Canvas/BreakUpPanel/Result/Close", "click Canvas/BackpackPanel/BreakUp", "click Canvas/BreakUpPanel/Control/Break", "wait 4");
-        Assert.Equal(new[] { "Scrap x2 100%", "Wood x2 100%" }, canvas.BreakUpPanel.breakResoultItems.Take(2).Select(Game.Describe));
+        cell(3).completeImg.fillAmount = 0.5f;
+        cell(5).completeImg.fillAmount = 0.2f;
+        Do("click Canvas/BreakUpPanel/Result/Close", "click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Repair", "wait 2.5");
+        Do("click Canvas/BackpackPanel/Grid/Cell_5", "click Canvas/BackpackPanel/BreakUp", "click Canvas/BreakUpPanel/Control/Break", "wait 2");
+        Assert.Equal("Scrap x2 100%", Game.Describe(canvas.BreakUpPanel.breakResoultItems[0]));
         Assert.True(canvas.BreakUpPanel.breakAHalfObj.activeSelf);
-        Assert.Equal("(empty)", Game.Describe(cell(6)));
+        Assert.Equal("(empty)", Game.Describe(cell(5)));
     }
 
     [Fact]
@@ -83,9 +85,9 @@ public class RuleTests : Play
         Assert.Null(canvas.EquipmentPanel.ShoesItem.resourceObj);
 
         Do("wait 3", "click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_3");
-        cell(3).completeImg.fillAmount = 0.5f;
+        cell(3).completeImg.fillAmount = 0.9f;
         Do("click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Repair", "wait 2.5");
-        Assert.Equal("Axe x1 70%", Game.Describe(cell(3)));
+        Assert.Equal("Axe x1 100%", Game.Describe(cell(3)));
         Assert.Equal("Repair Kit x1 90%", Game.Describe(cell(5)));
     }
 

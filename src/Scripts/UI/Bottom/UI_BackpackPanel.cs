@@ -211,11 +211,11 @@ public class UI_BackpackPanel : MonoBehaviour
             itemInfoObj.transform.position = getShowInfoPanelPosition(int.Parse(obj.name.Split('_')[1]));
             if (LocalizationManager.instance.IsChinese())
             {
-                itemInfoCNTxt.text = des.Trim('\n') + "\n重量：" + getWeightByIndex(selectIndex).ToString("0.00");
+                itemInfoCNTxt.text = des.Trim('\n') + "\n重量：" + getWeightByIndex(int.Parse(obj.name.Split('_')[1])).ToString("0.00");
             }
             else
             {
-                itemInfoTxt.text = des.Trim('\n')+"\nWeight:"+getWeightByIndex(selectIndex).ToString("0.00");
+                itemInfoTxt.text = des.Trim('\n')+"\nWeight:"+getWeightByIndex(int.Parse(obj.name.Split('_')[1])).ToString("0.00");
             }
 
             itemInfoObj.SetActive(true);
@@ -600,7 +600,7 @@ public class UI_BackpackPanel : MonoBehaviour
 
     float getWeightByIndex(int index)
     {
-        if (!isSelectItem())
+        if (items[index].resourceObj == null)
         {
             return 0;
         }
