@@ -51,7 +51,7 @@ namespace WeekendStory
             medicine(item("BloodBag", "Blood Bag", "血包", Sort.Type.Medicine, 10, 0.3f, 5), 30, Medicine.Type.BloodBag);
             medicine(item("ColdMedicine", "Cold Medicine", "感冒药", Sort.Type.Medicine, 6, 0.1f, 5), 5, Medicine.Type.Cold);
             equipment(item("Shoes", "Shoes", "鞋子", Sort.Type.Equipment, 8, 0.8f), Equipment.Type.Shoes, 1, 5, 0, 1);
-            equipment(item("Jacket", "Jacket", "夹克", Sort.Type.Equipment, 12, 1.5f), Equipment.Type.Clothes, 5, 20);
+            equipment(item("Jacket", "Jacket", "夹克", Sort.Type.Equipment, 12, 1.5f), Equipment.Type.Clothes, 5, 36);
             equipment(item("Knapsack", "Knapsack", "背包", Sort.Type.Equipment, 15, 1f), Equipment.Type.Knapsack, 0, 0, 4);
             equipment(item("NightGlasses", "Night Glasses", "夜视镜", Sort.Type.Equipment, 20, 0.3f, 1, "Night"), Equipment.Type.Eye, 0, 0, 0, 0, 2);
             var bullet = item("Bullet", "Bullet", "子弹", Sort.Type.Other, 1, 0.02f, 50);

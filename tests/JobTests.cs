@@ -58,6 +58,9 @@ public class JobTests : Play
         people.HP = 35;
         Has(Do("wait 1"), "Canvas/PlayerStatePrompt", "Top/Status: Dizzy");
         Assert.True(people.HP < 35);
+        Has(Do("wait 1", "click Canvas/Bag"), "EquipmentPanel/Defense: 8");
+        people.HP = people.satiety = people.thirsty = 100;
+        Has(Do("wait 1"), "EquipmentPanel/Defense: 10");
     }
 
     [Fact]
@@ -154,7 +157,7 @@ public class JobTests : Play
         Assert.Equal(12, people.backpackGridCount);
         string screen = Do("click Canvas/BackpackPanel/Grid/Cell_7", "click Canvas/BackpackPanel/Use", "hold Canvas/EquipmentPanel/Clothes");
         Has(screen, "Clothes: Jacket x1", "EquipmentPanel/Defense: 15", "EquipmentPanel/GoodEvil: 3", "Cell_11: (empty)", "EquipmentPanel/ItemInfo/Text: Defense:5");
-        Assert.Equal(20f, people.warm);
+        Assert.Equal(36f, people.warm);
     }
 
     [Fact]

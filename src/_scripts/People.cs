@@ -193,6 +193,7 @@ public class People : MonoBehaviour
 
 	IEnumerator IE_checkAdditionalsResult ()
 	{
+		while (HP > 0) {
 		if ((additionalStatus & AdditionalStatus.Cold) == AdditionalStatus.Cold && UnityEngine.Random.Range (0f, 1f) < 0.001f) {
 			additionalStatus |= AdditionalStatus.Dizzy;
 		}
@@ -230,6 +231,7 @@ public class People : MonoBehaviour
 			UI_GameCanvas.controller.EquipmentPanel.ResetPeopleDataInEquipment (this);
 		}		
 		yield return new WaitForSeconds (1);
+		}
 	}
 
 	public void RecoveryPeople ()
