@@ -11,9 +11,15 @@ namespace WeekendStory
         Transform mapContent;
 
         /// <summary>A text fixed in the scene, in the system's language.</summary>
-        static string L(string en, string cn)
+        static T L<T>(T en, T cn)
         {
             return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? cn : en;
+        }
+
+        /// <summary>Of a pair of texts that the game fills in both languages, the other language's is held inactive, as in a one-language build.</summary>
+        static void OneLanguage(Text en, Text cn)
+        {
+            L(cn, en).gameObject.SetActive(false);
         }
 
         void buildCanvas()
@@ -137,6 +143,7 @@ namespace WeekendStory
             cp.describeCNs = new[] { "坚强的幸存者，擅长烹饪和射击。", "懂医术和机械的医生。" };
             cp.characterDescribeTxt = Label(p, "Describe", cp.describes[0]);
             cp.characterDescribeCNTxt = Label(p, "DescribeCN", cp.describeCNs[0]);
+            OneLanguage(cp.characterDescribeTxt, cp.characterDescribeCNTxt);
             cp.nameIF = Add<InputField>(p, "Name");
             cp.simpleToggle = Check(p, "Simple", false);
             cp.openGameDescriptionToggle = Check(p, "Tutorial", false);
@@ -148,7 +155,7 @@ namespace WeekendStory
             var ep = c.EquipmentPanel = Panel<UI_EquipmentPanel>(t, "EquipmentPanel", true);
             Transform p = ep.transform;
             ep.nameTxt = Label(p, "Name");
-            Action<GameObject> info = g => ep.ShowItemInfo(g.GetComponent<Item>());
+            Action<GameObject> info = g => { if (g.GetComponent<Item>().resourceObj != null) ep.ShowItemInfo(g.GetComponent<Item>()); };
             ep.HatItem = Cell(p, "Hat", false, null, info);
             ep.ClothesItem = Cell(p, "Clothes", false, null, info);
             ep.TrousersItem = Cell(p, "Trousers", false, null, info);
@@ -179,6 +186,7 @@ namespace WeekendStory
             bp.useBtn = Btn(p, "Use", bp.OnUseClick);
             bp.useButtonTxt = Label(bp.useBtn.transform, "Text");
             bp.useButtonCNTxt = Label(bp.useBtn.transform, "TextCN");
+            OneLanguage(bp.useButtonTxt, bp.useButtonCNTxt);
             bp.splitBtn = Btn(p, "Split", bp.OnSplitClick);
             bp.breakUpBtn = Btn(p, "BreakUp", bp.OnBreakUpClick);
             bp.repairBtn = Btn(p, "Repair", bp.OnRepairClick);

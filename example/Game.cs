@@ -111,7 +111,9 @@ namespace WeekendStory
             GameObject g = Find(path);
             if (g == null) return "no such thing: " + path;
             if (!g.activeInHierarchy) return "not on screen: " + path;
-            return act(g);
+            string answer = act(g);
+            if (answer == "ok") Engine.Frame();    // a player's inputs are frames apart
+            return answer;
         }
 
         /// <summary>A path of names from the canvas down, as `look` shows them; "#n" picks the n-th child.</summary>
@@ -161,7 +163,7 @@ namespace WeekendStory
             if (field != null) output.AppendLine(path + " = \"" + field.text + "\"");
             var label = g.GetComponent<Text>();
             if (label != null && label.enabled && label.text != string.Empty)
-                output.AppendLine(path + ": " + Regex.Replace(label.text, "</?color[^>]*>", string.Empty).Replace("\n", "\n    "));
+                output.AppendLine(path + ": " + label.text.Replace("\n", "\n    "));
             var image = g.GetComponent<Image>();
             if (image != null && image.enabled && image.fillAmount < 1f) output.AppendLine(path + ": " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
             foreach (Transform child in g.transform) look(child.gameObject, path + "/" + child.name, output);

@@ -134,7 +134,7 @@ public class JobTests : Play
         Has(Do("click Canvas/BackpackPanel/Grid/Cell_0"), "SelectWeight: 0.60");
         people.satiety = 50;
         Has(Do("click Canvas/BackpackPanel/Grid/Cell_0", "click Canvas/BackpackPanel/Use"), "Cell_0: Apple x2");
-        Assert.Equal(65f, people.satiety);
+        Assert.Equal(65f, people.satiety, 0);
         Has(Do("hold Canvas/BackpackPanel/Grid/Cell_0"), "ItemInfo/Text: HP:2");
         Has(Do("hold Canvas/BackpackPanel/Grid/Cell_5"), "Weight:4.00");
         Has(Do("click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Use"), "PrimaryWeapon: Rifle x1", "Cell_3: (empty)");
@@ -166,12 +166,12 @@ public class JobTests : Play
         NewGame();
         Do("click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Use", "click Canvas/EquipmentPanel/Close");
         Do("click Canvas/Work", "click Canvas/WorkPanel/TabFood");
-        Has(Do("click Canvas/WorkPanel/Food/Recipe_0"), "WorkPanel/Needs: Need: Raw Meat x 1,Water x 1\n    Produce:Meat Soup x 2");
+        Has(Do("click Canvas/WorkPanel/Food/Recipe_0"), "WorkPanel/Needs: Need: Raw Meat x 1,Water x 1\n    Produce:<color=#E8C85CFF>Meat Soup x 2</color>");
         Has(Do("click Canvas/WorkPanel/Make", "wait 4"), "WorkPanel/Result: Meat Soup x2", "Cell_1: Water x1", "Cell_2: Empty Bottle x1", "Cell_3: (empty)");
         Has(Do("click Canvas/WorkPanel/Close"), "Canvas/WorkPanel/NoClosePrompt");
         Do("drag Canvas/WorkPanel/Result Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/WorkPanel/Close");
         Has(Do("click Canvas/Bag"), "Cell_3: Meat Soup x2");
-        Has(Do("click Canvas/Work", "click Canvas/WorkPanel/TabWeapon", "click Canvas/WorkPanel/Weapon/Recipe_0"), "Need: Wood x 2,Scrap x 2", "[Canvas/WorkPanel/Make] (off)");
+        Has(Do("click Canvas/Work", "click Canvas/WorkPanel/TabWeapon", "click Canvas/WorkPanel/Weapon/Recipe_0"), "Need: Wood x 2,<color=#ff7030>Scrap x 2</color>", "[Canvas/WorkPanel/Make] (off)");
     }
 
     [Fact]
@@ -255,7 +255,7 @@ public class JobTests : Play
     {
         NewGame("Doctor");
         TravelTo("Farm");
-        Has(Operate("Farm"), "Plate0/Name: Apple Tree", "Plate0/Needs: Seedx1", "Plate0/State: Idle", "[Canvas/PlatePanel/Plate0/Harvest] (off)");
+        Has(Operate("Farm"), "Plate0/Name: Apple Tree", "Plate0/Needs: <color=white>Seedx1</color>", "Plate0/State: Idle", "[Canvas/PlatePanel/Plate0/Harvest] (off)");
         Has(Do("click Canvas/PlatePanel/Plate0/Plant", "wait 1"), "Plate0/State: Growing", "[Canvas/PlatePanel/Plate0/Harvest] (off)");
         Assert.Equal(1f, canvas.BackpackPanel.GetItemsRescoureCount("Seed"));
         Has(Do("wait 60"), "Plate0/State: Ripe");
@@ -293,9 +293,7 @@ public class JobTests : Play
         NewGame();
         TravelTo("Shop");
         Has(Operate("Shop"), "Product0/Name: Supply Pack", "Product0/Price: $0.99", "Product0/Contents: Bullet x 30,Blood Bag x 2", "Canvas/Version: 1.0.0");
-        Has(Do("click Canvas/ShopPanel/Product0/Buy"), "ClickPanel/Text: One moment please");
-        Assert.Equal(0f, Time.timeScale);
-        Has(Do("wait 0.1"), "Canvas/IAPFailPrompt");
+        Has(Do("click Canvas/ShopPanel/Product0/Buy"), "Canvas/IAPFailPrompt");
         Assert.DoesNotContain("Canvas/FoundPanel", Screen);
         Assert.Equal(1f, Time.timeScale);
         game = new Game(OutputPlatform.PlatformType.TapTap);

@@ -60,9 +60,9 @@ public class RuleTests : Play
     {
         NewGame("Doctor");
         Do("click Canvas/Work", "click Canvas/WorkPanel/TabWeapon");
-        Has(Do("click Canvas/WorkPanel/Weapon/Recipe_0"), "Need: Wood x 1,Scrap x 1");
+        Has(Do("click Canvas/WorkPanel/Weapon/Recipe_0"), "Need: <color=#ff7030>Wood x 1</color>,<color=#ff7030>Scrap x 1</color>");
         Do("click Canvas/WorkPanel/TabMedicine");
-        Has(Do("click Canvas/WorkPanel/Medicine/Recipe_0"), "Produce:Cold Medicine x 3", "[Canvas/WorkPanel/Make] (off)");
+        Has(Do("click Canvas/WorkPanel/Medicine/Recipe_0"), "Produce:<color=#E8C85CFF>Cold Medicine x 3</color>", "[Canvas/WorkPanel/Make] (off)");
     }
 
     [Fact]
