@@ -30,7 +30,8 @@ namespace WeekendStory
 
         public string Do(string line)
         {
-            List<string> words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList();
+            MatchCollection matches = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)");
+            List<string> words = matches.Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList();
             if (words.Count == 0) return string.Empty;
             try
             {
@@ -55,13 +56,14 @@ namespace WeekendStory
                     case "type":
                         return input(words[1], g =>
                         {
-                            g.GetComponent<InputField>().text = line.Substring(line.IndexOf(words[1], StringComparison.Ordinal) + words[1].Length).Trim();
+                            g.GetComponent<InputField>().text = line.Substring(matches[1].Index + matches[1].Length).Trim();
                             return "ok";
                         });
                     case "toggle":
                         return input(words[1], g => flip(g.GetComponent<Toggle>()));
                     case "drag":
                         GameObject from = Find(words[1]);
+                        if (from == null) return "no such thing: " + words[1];
                         return input(words[2], g =>
                         {
                             Engine.Input(() =>
