@@ -26,14 +26,18 @@ public class JobTests : Play
     [Fact]
     public void J02_Continue_StartingAgainGoesOnWithTheSavedCharacter()
     {
+        DecimalComma();
         NewGame("Doctor");
         TravelTo("Camp");
+        Do("click Canvas/Map/Content/Farm", "click Canvas/MapPanel/Go", "wait 0.1", "click Canvas/StopMove");
         Do("click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Use", "click Canvas/EquipmentPanel/Close");
+        Vector3 at = people.transform.localPosition;
         float time = TimeController.Instance.timeInDay;
         game = new Game();
         string screen = Do("wait 0.1", "click Canvas/Bag");
         Assert.DoesNotContain("CharacterPanel", screen);
-        Has(screen, "(you) Canvas/Map/Content/Doctor at (-2.", "MeleeWeapon: Axe x1", "Cell_0: Blood Bag x2");
+        Has(screen, "(you) Canvas/Map/Content/Doctor at (-1.", "MeleeWeapon: Axe x1", "Cell_0: Blood Bag x2");
+        Assert.Equal(at, people.transform.localPosition);
         Assert.True(TimeController.Instance.timeInDay >= time);
     }
 
@@ -158,6 +162,12 @@ public class JobTests : Play
         string screen = Do("click Canvas/BackpackPanel/Grid/Cell_7", "click Canvas/BackpackPanel/Use", "hold Canvas/EquipmentPanel/Clothes");
         Has(screen, "Clothes: Jacket x1", "EquipmentPanel/Defense: 15", "EquipmentPanel/GoodEvil: 3", "Cell_11: (empty)", "EquipmentPanel/ItemInfo/Text: Defense:5");
         Assert.Equal(36f, people.warm);
+        canvas.BackpackPanel.PutBackpackItem(null, 1, BaseObjectManager.Instance.GetResourceByName("NightGlasses"), 1);
+        Do("click Canvas/BackpackPanel/Grid/Cell_6", "click Canvas/BackpackPanel/Use");
+        TimeController.Instance.timeInDay = 22 * 30;
+        Assert.Equal(2f, canvas.EquipmentPanel.GetSightDistance());
+        TimeController.Instance.timeInDay = 12 * 30;
+        Assert.Equal(0f, canvas.EquipmentPanel.GetSightDistance());
     }
 
     [Fact]
@@ -187,6 +197,7 @@ public class JobTests : Play
         Assert.Equal("Apple x3 100%", Found(0));
         Assert.Equal("Rifle x1 100%", Found(3));
         Has(Screen, "Cell_4: Bullet x20");
+        Assert.Equal("no such thing: Canvas/FoundPanel/Grid/#99", game.Do("drag Canvas/FoundPanel/Grid/#99 Canvas/BackpackPanel/Grid/Cell_0"));
         Do("drag Canvas/FoundPanel/Grid/#0 Canvas/BackpackPanel/Grid/Cell_0", "click Canvas/FoundPanel/Close");
         Has(Operate("Home"), "BackpackPanel/Grid/Cell_0: Apple x3");
         Assert.Equal("(empty)", Found(0));
@@ -306,8 +317,10 @@ public class JobTests : Play
         NewGame();
         Has(Do("wait 2.1"), "[Canvas/Map/Content/Bunker] (off)");
         Do("click Canvas/Bag", "click Canvas/BackpackPanel/Grid/Cell_7", "click Canvas/BackpackPanel/Delete", "click Canvas/BackpackPanel/ConfirmDelete/Yes");
+        game.Find("Canvas/Map/Content/Bunker").GetComponent<Map>().mapData.EspecialObject.isSpecialObjReduce = true;
         canvas.BackpackPanel.PutBackpackItem(null, 1, BaseObjectManager.Instance.GetResourceByName("OldMap"), 1);
-        Has(Do("wait 2.1"), "[Canvas/Map/Content/Bunker] at");
+        Has(Do("wait 4.1"), "[Canvas/Map/Content/Bunker] at");
+        Assert.Equal(1f, canvas.BackpackPanel.GetItemsRescoureCount("OldMap"));
     }
 
     [Fact]

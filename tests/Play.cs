@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using WeekendStory;
@@ -10,6 +11,7 @@ using Xunit;
 public abstract class Play : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), "weekend-story-" + Guid.NewGuid().ToString("N"));
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     protected Game game;
 
     protected Play()
@@ -22,6 +24,7 @@ public abstract class Play : IDisposable
 
     public void Dispose()
     {
+        CultureInfo.CurrentCulture = culture;
         Directory.Delete(folder, true);
         Assert.Empty(Engine.exceptions);
     }
@@ -38,6 +41,9 @@ public abstract class Play : IDisposable
     }
 
     protected string Screen => game.Look();
+
+    /// <summary>A device that writes numbers with a decimal comma (until the test ends).</summary>
+    protected static void DecimalComma() => CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 
     protected People people => CareerController.Instance.people;
 

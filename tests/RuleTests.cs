@@ -89,20 +89,28 @@ public class RuleTests : Play
         Do("click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Repair", "wait 2.5");
         Assert.Equal("Axe x1 100%", Game.Describe(cell(3)));
         Assert.Equal("Repair Kit x1 90%", Game.Describe(cell(5)));
+
+        cell(3).completeImg.fillAmount = 0.5f;
+        Do("click Canvas/BackpackPanel/Grid/Cell_3", "click Canvas/BackpackPanel/Repair", "wait 0.5", "click Canvas/EquipmentPanel/Close");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("Repairing", Do("click Canvas/Bag"));
     }
 
     [Fact]
     public void Save_CellsAreIdCountComplete_AndReloadTheSame()
     {
+        DecimalComma();
         NewGame("Doctor");
         cell(3).completeImg.fillAmount = 0.5f;
+        cell(0).countTxt.text = 1.5f.ToString();
         Do("click Canvas/Bag", "click Canvas/EquipmentPanel/Close");
         Assert.Equal("Axe,1,0.5", PlayerPrefs.GetString("KEY_BACKPACK_3"));
-        Assert.Equal("BloodBag,2,1", PlayerPrefs.GetString("KEY_BACKPACK_0"));
+        Assert.Equal("BloodBag,1.5,1", PlayerPrefs.GetString("KEY_BACKPACK_0"));
         Assert.Equal(string.Empty, PlayerPrefs.GetString("KEY_BACKPACK_8"));
         game = new Game();
         Do("wait 0.1");
         Assert.Equal("Axe x1 50%", Game.Describe(cell(3)));
+        Assert.Equal(1.5f, canvas.BackpackPanel.GetItemsRescoureCount("BloodBag"));
         Assert.Equal("(closed)", Game.Describe(cell(8)));
     }
 
@@ -115,10 +123,11 @@ public class RuleTests : Play
         Assert.Equal("02:30", time.ToFormatTime(75));
         Map forest = game.Find("Canvas/Map/Content/Forest").GetComponent<Map>();
         time.timeInDay = 22 * 30 + 1;
+        Assert.False(time.IsDaylight());
         Assert.False(forest.IsRightTimeEnter());
         Has(Do("click Canvas/Map/Content/Forest"), "MapPanel/TravelTime");
         time.timeInDay = 10 * 30;
-        Assert.False(time.IsDaylight());
+        Assert.True(time.IsDaylight());
         Assert.True(forest.IsRightTimeEnter());
         time.survivalDayCount = 3;
         Assert.Equal(2 * 720 + 300f, time.GetCurrentTime());

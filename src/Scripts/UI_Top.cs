@@ -62,7 +62,7 @@ public class UI_TopPanel : MonoBehaviour
             dayTxt.text = "Day " + TimeController.Instance.survivalDayCount;
             weatherTxt.text = WeatherController.Instance.GetWeatherPrint();
 
-            if (TimeController.Instance.IsDaylight())
+            if (!TimeController.Instance.IsDaylight())
             {
                 timeImg.color = nightDayColor;
             }

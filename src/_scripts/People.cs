@@ -100,7 +100,7 @@ public class People : MonoBehaviour
 
 	IEnumerator IE_checkWarmByTime ()
 	{
-		while (HP > 0) {
+		while (true) {
 			float temperature = WeatherController.Instance.timeTemperature;
 			if (temperature + warm < 18) {
 				if (UnityEngine.Random.Range (0f, 1f) < 0.008f) {
@@ -193,7 +193,7 @@ public class People : MonoBehaviour
 
 	IEnumerator IE_checkAdditionalsResult ()
 	{
-		while (HP > 0) {
+		while (true) {
 		if ((additionalStatus & AdditionalStatus.Cold) == AdditionalStatus.Cold && UnityEngine.Random.Range (0f, 1f) < 0.001f) {
 			additionalStatus |= AdditionalStatus.Dizzy;
 		}
@@ -387,7 +387,7 @@ public class People : MonoBehaviour
 				strStatus += "Heatstroke";
 			}
 		}
-		return strStatus.TrimEnd (',');
+		return strStatus.TrimEnd (',', '\n');
 	}
 	
 	public void EnterMap (Map map)
@@ -407,7 +407,7 @@ public class People : MonoBehaviour
 	public void BeAttacked (Enemy.Data enemyData)
 	{
 		float attack = enemyData.Attack;
-		if (TimeController.Instance.IsDaylight ()) {
+		if (!TimeController.Instance.IsDaylight ()) {
 			attack = enemyData.Attack * 1.4f ;
 		}	
 		if (attack > defense) {
@@ -559,7 +559,7 @@ public class People : MonoBehaviour
 		while (willMoveDistance > 0) {
 			ResetFatigue (0.02f);
 			UI_GameCanvas.controller.EquipmentPanel.ResetShoesLoss (0.008f);
-			moveDistance = 0.5f * moveSpeed * 0.1f / OverweightPercentage ();
+			moveDistance = Mathf.Min (0.5f * moveSpeed * 0.1f / OverweightPercentage (), willMoveDistance);
 			transform.position += direction * moveDistance;
 			willMoveDistance -= moveDistance;
 			yield return new WaitForSeconds (0.5f);
@@ -585,7 +585,7 @@ public class People : MonoBehaviour
 		while (willMoveDistance > 0) {
 			if (useVehicleGas == null || (useVehicleGas != null && UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource (useVehicleGas.ID, currentVehicle.vehicleData.FuelConsumption, true))) {
 				ResetFatigue (0.003f);
-				moveDistance = 0.5f * moveSpeed * 0.1f / OverweightPercentage ();
+				moveDistance = Mathf.Min (0.5f * moveSpeed * 0.1f / OverweightPercentage (), willMoveDistance);
 				transform.position += direction * moveDistance;
 				willMoveDistance -= moveDistance;
 				yield return new WaitForSeconds (0.5f);

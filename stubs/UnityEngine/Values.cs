@@ -1,5 +1,6 @@
 // Stand-in for Unity (UnityEngine): value types, Mathf, Random, Time and AnimationCurve.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -26,8 +27,9 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-        /// <summary>As Unity writes it: "(x, y, z)" with one decimal.</summary>
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+        /// <summary>As Unity writes it: "(x, y, z)" with one decimal, or in the given number format; a dot for the decimal point in every culture.</summary>
+        public override string ToString() { return ToString("F1"); }
+        public string ToString(string format) { return string.Format("({0}, {1}, {2})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture)); }
     }
 
     public struct Color
@@ -54,6 +56,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Max(float a, float b) { return a > b ? a : b; }
+        public static float Min(float a, float b) { return a < b ? a : b; }
     }
 
     public static class Random

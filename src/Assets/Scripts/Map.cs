@@ -184,7 +184,7 @@ public class Map : MonoBehaviour
         hideMapBtn = GetComponent<Button>();
         while (true)
         {
-            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(mapData.EspecialObject.specialObj.GetComponent<BaseObject>().ID,mapData.EspecialObject.needCount, mapData.EspecialObject.isSpecialObjReduce))
+            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(mapData.EspecialObject.specialObj.GetComponent<BaseObject>().ID,mapData.EspecialObject.needCount, false))
             {
                 hideMapBtn.interactable = true;
             }
@@ -249,7 +249,7 @@ public class Map : MonoBehaviour
             Debug.Log("Game is Simple");
         }
 
-        if (SingletonMonoBehaviour<TimeController>.Instance.IsDaylight())
+        if (!SingletonMonoBehaviour<TimeController>.Instance.IsDaylight())
         {
             probability *= 1.3f;
         }

@@ -71,9 +71,9 @@ public class TimeController : SingletonMonoBehaviour<TimeController> {
 	{
 		if (timeInDay< H1InGameToRealWorldInt * 4||timeInDay>H1InGameToRealWorldInt * 19)
 		{
-			return true;
+			return false;
 		}
-		return false;
+		return true;
 	}
 	//每日固定时间
 	public bool IsRightime(Map map)

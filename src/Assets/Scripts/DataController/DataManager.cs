@@ -1,5 +1,6 @@
 using UnityEngine;
 using DRADELIX;
+using System.Globalization;
 
 public class DataManager : SingletonMonoBehaviour<DataManager>
 {
@@ -92,7 +93,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     Vector3 toVector(string p)
     {
         string[] montharr = p.Trim(new char[2] { '(', ')' }).Split(new char[1] { ',' });
-        return new Vector3(float.Parse(montharr[0]), float.Parse(montharr[1]), 0f);
+        return new Vector3(float.Parse(montharr[0], CultureInfo.InvariantCulture), float.Parse(montharr[1], CultureInfo.InvariantCulture), 0f);
     }
 
     const string key_HP = "KEY_HP";
@@ -264,13 +265,13 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         //当前的时间
         PlayerPrefs.SetFloat(key_TimeInDay, TimeController.Instance.timeInDay);
         //主地图 Local Map Position
-        PlayerPrefs.SetString(key_MapPosition, UI_GameCanvas.controller.GetMapMove().ToString());
+        PlayerPrefs.SetString(key_MapPosition, UI_GameCanvas.controller.GetMapMove().ToString("R"));
         //人物位置
-        PlayerPrefs.SetString(key_PlayerPosition, CareerController.Instance.people.transform.localPosition.ToString());
+        PlayerPrefs.SetString(key_PlayerPosition, CareerController.Instance.people.transform.localPosition.ToString("R"));
         //交通工具位置
         for (int i = 0; i < VehicleController.Instance.vehicleMaps.Length; i++)
         {
-            PlayerPrefs.SetString(key_VehiclePosition + VehicleController.Instance.vehicleMaps[i].mapData.MapID, VehicleController.Instance.vehicleMaps[i].transform.localPosition.ToString());
+            PlayerPrefs.SetString(key_VehiclePosition + VehicleController.Instance.vehicleMaps[i].mapData.MapID, VehicleController.Instance.vehicleMaps[i].transform.localPosition.ToString("R"));
         }
 
         //HP

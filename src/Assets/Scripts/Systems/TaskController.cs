@@ -145,6 +145,7 @@ public class TaskController : MonoBehaviour
                 allTasksList[i].taskData.Name.PadRight(25) + "\t\t" +
                 allTasksList[i].taskData.TaskID.PadRight(25) + "\t\t" +
                 allTasksList[i].taskData.GoodEvilValue.ToString().PadRight(25) + "\t\t" +
+                allTasksList[i].taskData.Describe.PadRight(50) + "\t\t" +
                 allTasksList[i].taskData.DescribeCN.PadRight(50) + "\t\t" +
                 targetsStr.PadRight(25) + "\t\t" +
                 awardStr.PadRight(25);

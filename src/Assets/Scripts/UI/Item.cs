@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -50,7 +51,7 @@ public class Item : MonoBehaviour, IDropHandler
         }
         string[] data = savedData.Split(',');
         GameObject obj = BaseObjectManager.Instance.GetResourceByName(data[0]);
-        ResetGridItem(true, obj.GetComponent<SpriteRenderer>().sprite, data[1], obj, float.Parse(data[2]));
+        ResetGridItem(true, obj.GetComponent<SpriteRenderer>().sprite, float.Parse(data[1], CultureInfo.InvariantCulture).ToString(), obj, float.Parse(data[2], CultureInfo.InvariantCulture));
     }
 
     public void ResetGridItem(Item item)
@@ -110,7 +111,7 @@ public class Item : MonoBehaviour, IDropHandler
         {
             return string.Empty;
         }
-        return resourceObj.GetComponent<BaseObject>().ID + "," + countTxt.text + "," + completeImg.fillAmount;
+        return resourceObj.GetComponent<BaseObject>().ID + "," + float.Parse(countTxt.text).ToString(CultureInfo.InvariantCulture) + "," + completeImg.fillAmount.ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>

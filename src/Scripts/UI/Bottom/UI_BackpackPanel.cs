@@ -103,6 +103,10 @@ public class UI_BackpackPanel : MonoBehaviour
     public void OnCloseBackpackPanel(bool isSaveData)
     {
         Debug.Log("Close Backpack is Save Data:"+isSaveData);
+        if (repairState.activeSelf)
+        {
+            OnStopRepairClick();
+        }
         if (isSaveData)
         {
             DataManager.Instance.SaveGameData();

@@ -194,11 +194,11 @@ public class UI_EquipmentPanel : MonoBehaviour
         {
             if (equipmentItems[i].resourceObj)
             {
-                if (TimeController.Instance.IsDaylight() && equipmentItems[i].resourceObj.tag == "Night")
+                if (!TimeController.Instance.IsDaylight() && equipmentItems[i].resourceObj.tag == "Night")
                 {
                     distance += equipmentItems[i].resourceObj.GetComponent<Equipment>().equipmentData.AdditionalSightDistance;
                 }
-                else if(!TimeController.Instance.IsDaylight() && equipmentItems[i].resourceObj.tag != "Night")
+                else if(TimeController.Instance.IsDaylight() && equipmentItems[i].resourceObj.tag != "Night")
                 {
                     distance += equipmentItems[i].resourceObj.GetComponent<Equipment>().equipmentData.AdditionalSightDistance;
                 }

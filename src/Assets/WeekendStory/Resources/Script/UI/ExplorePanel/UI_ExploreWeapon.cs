@@ -20,6 +20,7 @@ public class UI_ExploreWeapon : MonoBehaviour
 
             weaponShowImg.enabled = true;
             weaponShowImg.sprite = item.showImg.sprite;
+            weaponCompleteImg.enabled = true;
             weaponCompleteImg.fillAmount = item.completeImg.fillAmount;
 
             if (weaponBulletCountTxt)
