@@ -18,7 +18,7 @@ public class UI_MapExplainPanel : MonoBehaviour
     public GameObject notOpenTimePrompt;
     [Space(10)]
     public GameObject targetFlagObj;
-    [Tooltip("人物与地图的距离小于该值（或小于人物移动一步的距离）时视为到达")]
+    [Tooltip("人物与地图的距离小于该值时视为到达")]
     public float arrivalDistance = 0.5f;
 
     //按 Map.Type 的顺序
@@ -32,7 +32,7 @@ public class UI_MapExplainPanel : MonoBehaviour
         map = clickMap;
         gameObject.SetActive(true);
         People people = CareerController.Instance.people;
-        bool isArrived = Vector3.Distance(people.transform.position, map.transform.position) <= Mathf.Max(arrivalDistance, 0.5f * people.moveSpeed * 0.1f / people.OverweightPercentage());
+        bool isArrived = Vector3.Distance(people.transform.position, map.transform.position) <= arrivalDistance;
         if (LocalizationManager.instance.IsChinese())
         {
             mapNameTxt.text = map.mapData.NameCN;
