@@ -161,8 +161,8 @@ public class Map : MonoBehaviour
 
     void Start()
     {
-        isChinese = DRADELIX.LocalizationManager.instance.IsChinese();
-        if (SingletonMonoBehaviour<DataManager>.Instance.IsSimpleGame)
+        isChinese = LocalizationManager.instance.IsChinese();
+        if (DataManager.Instance.IsSimpleGame)
         {
             mapData.ExploreSpentTime *= 0.8f;
         }
@@ -243,13 +243,13 @@ public class Map : MonoBehaviour
 
         var probability = mapData.EnemyProbability;
 
-        if (SingletonMonoBehaviour<DataManager>.Instance.IsSimpleGame)
+        if (DataManager.Instance.IsSimpleGame)
         {
             probability *= 0.8f;
             Debug.Log("Game is Simple");
         }
 
-        if (!SingletonMonoBehaviour<TimeController>.Instance.IsDaylight())
+        if (!TimeController.Instance.IsDaylight())
         {
             probability *= 1.3f;
         }
@@ -774,7 +774,7 @@ public class Map : MonoBehaviour
             time -= 0.5f;
             yield return new WaitForSeconds(0.5f);
 
-            coolingDownTimeTxt.text = SingletonMonoBehaviour<TimeController>.Instance.ToFormatTime(time);
+            coolingDownTimeTxt.text = TimeController.Instance.ToFormatTime(time);
         }
 
         status = Status.Normal;
@@ -788,7 +788,7 @@ public class Map : MonoBehaviour
 
     public bool IsRightTimeEnter()
     {
-        return SingletonMonoBehaviour<TimeController>.Instance.IsRightime(this);
+        return TimeController.Instance.IsRightime(this);
     }
 
     public void StartCoolingMap()

@@ -50,7 +50,7 @@ public class People : MonoBehaviour
 	void Start ()
 	{
 		soundAudio = GetComponent<AudioSource> ();
-		isChinese = DRADELIX.LocalizationManager.instance.IsChinese();
+		isChinese = LocalizationManager.instance.IsChinese();
 	}
 
 	void Update ()
@@ -336,7 +336,7 @@ public class People : MonoBehaviour
 	public static string ToFormatAdditionalStatusName (AdditionalStatus status, string division)
 	{
 		string strStatus = string.Empty;
-		if (DRADELIX.LocalizationManager.instance.IsChinese()) {
+		if (LocalizationManager.instance.IsChinese()) {
 			if ((status & AdditionalStatus.Cold) == AdditionalStatus.Cold) {
 				strStatus += "感冒" + division;		
 			}

@@ -31,7 +31,7 @@ public class Vehicle : MonoBehaviour
 
     public float GetSaveAllItemsWeight()
     {
-        var warehouseItems = DRADELIX.SingletonMonoBehaviour<DataManager>.Instance.GetWarehouseItemData(this.GetComponent<Map>().mapData.MapID);
+        var warehouseItems = DataManager.Instance.GetWarehouseItemData(this.GetComponent<Map>().mapData.MapID);
         var weight = 0f;
         for (int i = 0; i < warehouseItems.Length; i++)
         {

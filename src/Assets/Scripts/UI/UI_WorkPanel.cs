@@ -61,35 +61,35 @@ public class UI_WorkPanel : MonoBehaviour
     {
         isChinese = LocalizationManager.instance.IsChinese();
         makeItemResult.ResetGridItem(true);
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualFoods.Length; i++)
         {
             makeFoodItems[i].name = makeFoodItems[i].name + "_" + i;
-            makeFoodItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeFoodItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualFoods[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualEquipments.Length; i++)
         {
             makeEquipmentItems[i].name = makeEquipmentItems[i].name + "_" + i;
-            makeEquipmentItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeEquipmentItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualEquipments[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualWeapons.Length; i++)
         {
             makeWeaponItems[i].name = makeWeaponItems[i].name + "_" + i;
-            makeWeaponItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeWeaponItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualWeapons[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualMedicines.Length; i++)
         {
             makeMedicineItems[i].name = makeMedicineItems[i].name + "_" + i;
-            makeMedicineItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeMedicineItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualMedicines[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualNaturals.Length; i++)
         {
             makeNaturalsItems[i].name = makeNaturalsItems[i].name + "_" + i;
-            makeNaturalsItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeNaturalsItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualNaturals[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
-        for (int i = 0; i < SingletonMonoBehaviour<ProductionManual>.Instance.manualTools.Length; i++)
+        for (int i = 0; i < ProductionManual.Instance.manualTools.Length; i++)
         {
             makeToolItems[i].name = makeToolItems[i].name + "_" + i;
-            makeToolItems[i].GetComponentsInChildren<Image>()[1].sprite = SingletonMonoBehaviour<ProductionManual>.Instance.manualTools[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
+            makeToolItems[i].GetComponentsInChildren<Image>()[1].sprite = ProductionManual.Instance.manualTools[i].ProduceObject.GetComponent<SpriteRenderer>().sprite;
         }
     }
 
@@ -161,7 +161,7 @@ public class UI_WorkPanel : MonoBehaviour
         addCountBtn.interactable = isItemCanStack(manualIndex, selectIndex);
 
         needResourcesTxt.text = getManualPrint(getManual(manualIndex, selectIndex));
-        makeUseTimeTxt.text = SingletonMonoBehaviour<TimeController>.Instance.ToFormatTime(makeUseTimes[manualIndex] * makeCount);
+        makeUseTimeTxt.text = TimeController.Instance.ToFormatTime(makeUseTimes[manualIndex] * makeCount);
     }
 
     ProductionManual.Manual getManual(int mIndex, int sIndex)
@@ -169,18 +169,18 @@ public class UI_WorkPanel : MonoBehaviour
         switch (mIndex)
         {
             case 0:
-                ProductionManual.Manual FoodManual = SingletonMonoBehaviour<ProductionManual>.Instance.GetNewManual(SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods[sIndex]);
+                ProductionManual.Manual FoodManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualFoods[sIndex]);
                 FoodManual.ProduceCount = FoodManual.ProduceCount * (1 + CareerController.Instance.people.peopleData.Cooking);
                 return FoodManual;
             case 1:
-                ProductionManual.Manual EquipmentManual = SingletonMonoBehaviour<ProductionManual>.Instance.GetNewManual(SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments[sIndex]);
+                ProductionManual.Manual EquipmentManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualEquipments[sIndex]);
                 for (int i = 0; i < EquipmentManual.NeedResources.Length; i++)
                 {
                     EquipmentManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(EquipmentManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, EquipmentManual.NeedResources[i].NeedCount);
                 }
                 return EquipmentManual;
             case 2:
-                ProductionManual.Manual WeaponManual = SingletonMonoBehaviour<ProductionManual>.Instance.GetNewManual(SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons[sIndex]);
+                ProductionManual.Manual WeaponManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualWeapons[sIndex]);
                 for (int i = 0; i < WeaponManual.NeedResources.Length; i++)
                 {
                     WeaponManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(WeaponManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, WeaponManual.NeedResources[i].NeedCount);
@@ -188,13 +188,13 @@ public class UI_WorkPanel : MonoBehaviour
                 return WeaponManual;
 
             case 3:
-                ProductionManual.Manual MedicineManual = SingletonMonoBehaviour<ProductionManual>.Instance.GetNewManual(SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines[sIndex]);
+                ProductionManual.Manual MedicineManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualMedicines[sIndex]);
                 MedicineManual.ProduceCount = MedicineManual.ProduceCount * (1 + CareerController.Instance.people.peopleData.Treatment);
                 return MedicineManual;
             case 4:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals[sIndex];
+                return ProductionManual.Instance.manualNaturals[sIndex];
             case 5:
-                ProductionManual.Manual ToolManual = SingletonMonoBehaviour<ProductionManual>.Instance.GetNewManual(SingletonMonoBehaviour<ProductionManual>.Instance.manualTools[sIndex]);
+                ProductionManual.Manual ToolManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualTools[sIndex]);
                 for (int i = 0; i < ToolManual.NeedResources.Length; i++)
                 {
                     ToolManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(ToolManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, ToolManual.NeedResources[i].NeedCount);
@@ -440,7 +440,7 @@ public class UI_WorkPanel : MonoBehaviour
 
         makeCountTxt.text = makeCount.ToString();
         needResourcesTxt.text = getManualPrint(getManual(manualIndex, selectIndex));
-        makeUseTimeTxt.text = SingletonMonoBehaviour<TimeController>.Instance.ToFormatTime (makeUseTimes[manualIndex] * makeCount);
+        makeUseTimeTxt.text = TimeController.Instance.ToFormatTime (makeUseTimes[manualIndex] * makeCount);
 
         if (makeCount == 1)
         {
@@ -464,17 +464,17 @@ public class UI_WorkPanel : MonoBehaviour
         switch (mIndex)
         {
             case 0:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualFoods[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             case 1:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualEquipments[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             case 2:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualWeapons[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             case 3:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualMedicines[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             case 4:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualNaturals[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             case 5:
-                return SingletonMonoBehaviour<ProductionManual>.Instance.manualTools[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
+                return ProductionManual.Instance.manualTools[sIndex].ProduceObject.GetComponent<BaseObject>().IsStack;
             default:
                 return false;
         }
@@ -485,17 +485,17 @@ public class UI_WorkPanel : MonoBehaviour
         switch (mIndex)
         {
             case 0:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualFoods[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualFoods[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualFoods[sIndex].ProduceCount);
             case 1:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualEquipments[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualEquipments[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualEquipments[sIndex].ProduceCount);
             case 2:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualWeapons[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualWeapons[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualWeapons[sIndex].ProduceCount);
             case 3:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualMedicines[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualMedicines[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualMedicines[sIndex].ProduceCount);
             case 4:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualNaturals[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualNaturals[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualNaturals[sIndex].ProduceCount);
             case 5:
-                return Mathf.FloorToInt(SingletonMonoBehaviour<ProductionManual>.Instance.manualTools[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / SingletonMonoBehaviour<ProductionManual>.Instance.manualTools[sIndex].ProduceCount);
+                return Mathf.FloorToInt(ProductionManual.Instance.manualTools[sIndex].ProduceObject.GetComponent<BaseObject>().StackCount / ProductionManual.Instance.manualTools[sIndex].ProduceCount);
             default:
                 return 0;
         }

@@ -202,7 +202,7 @@ public class UI_ExplorePanel : MonoBehaviour
         while (time > 0)
         {
             time -= 0.5f;
-            exploreDownTimeTxt.text = DRADELIX.SingletonMonoBehaviour<TimeController>.Instance.ToFormatTime(time);
+            exploreDownTimeTxt.text = TimeController.Instance.ToFormatTime(time);
             yield return new WaitForSeconds(0.5f);
         }
     }

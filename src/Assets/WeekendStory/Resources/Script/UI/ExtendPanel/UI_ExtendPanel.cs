@@ -52,7 +52,7 @@ public class UI_ExtendPanel : MonoBehaviour
         soundAudio.Stop();
         CareerController.Instance.people.ResetFatigue(5f);
         extendHouse.CheckCanExtendHouse(nextHouseLevel, true);
-        DRADELIX.SingletonMonoBehaviour<DataManager>.Instance.SaveWarehouseLevel(map.mapData.MapID, nextHouseLevel);
+        DataManager.Instance.SaveWarehouseLevel(map.mapData.MapID, nextHouseLevel);
 
         if (currentHouseLevel < 0)
         {
@@ -80,7 +80,7 @@ public class UI_ExtendPanel : MonoBehaviour
     {
         map = UI_GameCanvas.controller.ToBeFoundPanel.exploreMap;
         extendHouse = map.gameObject.GetComponent<ExtendHouse>();
-        currentHouseLevel = DRADELIX.SingletonMonoBehaviour<DataManager>.Instance.GetWarehouseLevel(map.mapData.MapID);
+        currentHouseLevel = DataManager.Instance.GetWarehouseLevel(map.mapData.MapID);
         nextHouseLevel = currentHouseLevel + 1;
 
         if (extendHouse != null && nextHouseLevel < extendHouse.extendHouseDatas.Length)

@@ -67,7 +67,7 @@ public class UI_GameCanvas : MonoBehaviour {
     void Start()
     {
         NativePlugin.ShowBannerAd();
-        SingletonMonoBehaviour<AudioController>.Instance.SetMusicState(false);
+        AudioController.Instance.SetMusicState(false);
     }
 
     public void OnOpenBlackPanel()
