@@ -37,8 +37,8 @@ public class Vehicle : MonoBehaviour
         {
             if (warehouseItems[i] != string.Empty)
             {
-                var obj = BaseObjectManager.Instance.GetResourceByName(warehouseItems[i].Split(char.Parse(","))[0]);
-                weight += obj.GetComponent<BaseObject>().Weight * (float.Parse(warehouseItems[i].Split(char.Parse(","))[1]));
+                var obj = BaseObjectManager.Instance.GetResourceByName(warehouseItems[i].Split(',')[0]);
+                weight += obj.GetComponent<BaseObject>().Weight * (float.Parse(warehouseItems[i].Split(',')[1]));
             }
         }
 

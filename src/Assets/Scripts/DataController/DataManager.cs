@@ -207,11 +207,11 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     const string key_PlateStartTime = "KEY_PLATE_START_TIME_";
     public float GetPlateStartTime(string plateID)
     {
-        return PlayerPrefs.GetFloat(key_PlateStartTime + ((string)plateID).ToString(), float.PositiveInfinity);
+        return PlayerPrefs.GetFloat(key_PlateStartTime + plateID, float.PositiveInfinity);
     }
     public void SavePlateStartTime(string plateID, float startTime)
     {
-        PlayerPrefs.SetFloat(key_PlateStartTime + ((string)plateID).ToString(), startTime);
+        PlayerPrefs.SetFloat(key_PlateStartTime + plateID, startTime);
     }
 
     /// <summary>

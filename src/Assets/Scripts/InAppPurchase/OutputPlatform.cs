@@ -35,6 +35,6 @@ public class OutputPlatform : MonoBehaviour
         }
 
         //版本号
-        versionNumberTxt.text = versionNumber.ToString();
+        versionNumberTxt.text = versionNumber;
     }
 }

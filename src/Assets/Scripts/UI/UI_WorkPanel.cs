@@ -176,14 +176,14 @@ public class UI_WorkPanel : MonoBehaviour
                 ProductionManual.Manual EquipmentManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualEquipments[sIndex]);
                 for (int i = 0; i < EquipmentManual.NeedResources.Length; i++)
                 {
-                    EquipmentManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(EquipmentManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, EquipmentManual.NeedResources[i].NeedCount);
+                    EquipmentManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(EquipmentManual.NeedResources[i].NeedCount * (1 - CareerController.Instance.people.peopleData.Make / 10f)), 1, EquipmentManual.NeedResources[i].NeedCount);
                 }
                 return EquipmentManual;
             case 2:
                 ProductionManual.Manual WeaponManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualWeapons[sIndex]);
                 for (int i = 0; i < WeaponManual.NeedResources.Length; i++)
                 {
-                    WeaponManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(WeaponManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, WeaponManual.NeedResources[i].NeedCount);
+                    WeaponManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(WeaponManual.NeedResources[i].NeedCount * (1 - CareerController.Instance.people.peopleData.Make / 10f)), 1, WeaponManual.NeedResources[i].NeedCount);
                 }
                 return WeaponManual;
 
@@ -197,7 +197,7 @@ public class UI_WorkPanel : MonoBehaviour
                 ProductionManual.Manual ToolManual = ProductionManual.Instance.GetNewManual(ProductionManual.Instance.manualTools[sIndex]);
                 for (int i = 0; i < ToolManual.NeedResources.Length; i++)
                 {
-                    ToolManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(ToolManual.NeedResources[i].NeedCount * (1 - (float)CareerController.Instance.people.peopleData.Make / 10f)), 1, ToolManual.NeedResources[i].NeedCount);
+                    ToolManual.NeedResources[i].NeedCount = Mathf.Clamp(Mathf.RoundToInt(ToolManual.NeedResources[i].NeedCount * (1 - CareerController.Instance.people.peopleData.Make / 10f)), 1, ToolManual.NeedResources[i].NeedCount);
                 }
                 return ToolManual;
             default:
@@ -254,7 +254,7 @@ public class UI_WorkPanel : MonoBehaviour
             if (_food != null)
             {
                 if (_food.foodData.ProduceObject != null)
-                    UI_GameCanvas.controller.BackpackPanel.PutBackpackItem(_food.foodData.ProduceObject.GetComponent<SpriteRenderer>().sprite, (int)makeCount, _food.foodData.ProduceObject, 1);
+                    UI_GameCanvas.controller.BackpackPanel.PutBackpackItem(_food.foodData.ProduceObject.GetComponent<SpriteRenderer>().sprite, makeCount, _food.foodData.ProduceObject, 1);
             }
         }
         makeItemResult.ResetGridItem(true, manual.ProduceObject.GetComponent<SpriteRenderer>().sprite, (manual.ProduceCount * makeCount).ToString(), manual.ProduceObject, 1);

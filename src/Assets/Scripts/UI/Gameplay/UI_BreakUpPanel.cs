@@ -47,7 +47,7 @@ public class UI_BreakUpPanel : MonoBehaviour
         breakItem = item;
         breakCountIndex = 1;
         haveCount = float.Parse(item.countTxt.text);
-        addIndexMax = (int)Mathf.FloorToInt(haveCount) / Mathf.FloorToInt(breakUp.limetBreakCount);
+        addIndexMax = Mathf.FloorToInt(haveCount) / Mathf.FloorToInt(breakUp.limetBreakCount);
         breakItemShow.ResetGridItem(item);
         if (LocalizationManager.instance.IsChinese())
         {
