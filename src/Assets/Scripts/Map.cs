@@ -328,23 +328,22 @@ public class Map : MonoBehaviour
         {
             if (!isGetAllFoundResouces)
             {
-                var thatIenm = 0;
-                var haveIenm = new List<ResourcesToBeFound>();
+                var foundItems = new List<ResourcesToBeFound>();
                 for (int i = 0; i < triggerFindresources.Count; i++)
                 {
                     if (triggerFindresources[i].count != 0)
                     {
-                        haveIenm.Add(triggerFindresources[i]);
+                        foundItems.Add(triggerFindresources[i]);
                     }
                 }
-                thatIenm = Mathf.FloorToInt(haveIenm.Count*CareerController.Instance.people.peopleData.Escape/10);
+                var keepCount = Mathf.FloorToInt(foundItems.Count*CareerController.Instance.people.peopleData.Escape/10);
 
                 var resultList = new List<ResourcesToBeFound>();
-                for (int i = 0; i < thatIenm; i++)
+                for (int i = 0; i < keepCount; i++)
                 {
-                    var index = Random.Range(0,haveIenm.Count);
-                    resultList.Add(haveIenm[index]);
-                    haveIenm.RemoveAt(index);
+                    var index = Random.Range(0,foundItems.Count);
+                    resultList.Add(foundItems[index]);
+                    foundItems.RemoveAt(index);
                 }
 
                 triggerFindresources.Clear();

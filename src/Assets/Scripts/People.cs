@@ -486,14 +486,14 @@ public class People : MonoBehaviour
 			return null;
 		} else {
 			float distance = Mathf.Infinity;
-			int nearlyNumber = 0;
+			int nearestIndex = 0;
 			for (int i = 0; i < enemys.Count; i++) {
 				if (enemys [i].distanceToPlayer < distance) {
 					distance = enemys [i].distanceToPlayer;
-					nearlyNumber = i;
+					nearestIndex = i;
 				}
 			}
-			return enemys [nearlyNumber];
+			return enemys [nearestIndex];
 		}				
 	}
 	

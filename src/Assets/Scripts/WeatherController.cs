@@ -49,10 +49,10 @@ public class WeatherController : SingletonMonoBehaviour<WeatherController> {
 	public void ResetWeather()
 	{
 		//第几天
-		int game_z=(startDayInYearIndex + TimeController.Instance.survivalDayCount) % DayInYear;
+		int dayOfYear=(startDayInYearIndex + TimeController.Instance.survivalDayCount) % DayInYear;
 		for (int i = 0; i < weatherData.Length; i++)
 		{
-			if (game_z >= weatherData[i].MinDay && game_z < weatherData[i].MaxDay)
+			if (dayOfYear >= weatherData[i].MinDay && dayOfYear < weatherData[i].MaxDay)
 			{
 				weatherIndex = i;
 				break;
@@ -63,9 +63,9 @@ public class WeatherController : SingletonMonoBehaviour<WeatherController> {
 	public void ResetDayTemperature()
 	{
 		//第几天
-		int game_z = (startDayInYearIndex + TimeController.Instance.survivalDayCount) % DayInYear;
+		int dayOfYear = (startDayInYearIndex + TimeController.Instance.survivalDayCount) % DayInYear;
 		//随机取值
-		dayTemperature = (curve.Evaluate(game_z) + Random.Range(-weatherData[weatherIndex].FloatingDegree, weatherData[weatherIndex].FloatingDegree));
+		dayTemperature = (curve.Evaluate(dayOfYear) + Random.Range(-weatherData[weatherIndex].FloatingDegree, weatherData[weatherIndex].FloatingDegree));
 		Debug.Log("Day "+ TimeController.Instance.survivalDayCount+" Temperature:" + dayTemperature);
 	}
 	//根据已经产生的温度，计算 时间点的温度

@@ -92,8 +92,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
     Vector3 toVector(string p)
     {
-        string[] montharr = p.Trim(new char[2] { '(', ')' }).Split(new char[1] { ',' });
-        return new Vector3(float.Parse(montharr[0], CultureInfo.InvariantCulture), float.Parse(montharr[1], CultureInfo.InvariantCulture), 0f);
+        string[] parts = p.Trim('(', ')').Split(',');
+        return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), 0f);
     }
 
     const string key_HP = "KEY_HP";

@@ -53,15 +53,15 @@ public class VehicleController : MonoBehaviour
         sourceData[0] = "NameCN\t\tNameEN\t\tID\t\tWeight\t\tGrid\t\tMoveSpeed\t\tGas\t\tGasNameCN\t\t";
         for (int i = 0; i < vehicleMaps.Length; i++)
         {
-            Vehicle controller = vehicleMaps[i].GetComponent<Vehicle>();
+            Vehicle vehicle = vehicleMaps[i].GetComponent<Vehicle>();
             sourceData[i+1] = vehicleMaps[i].mapData.NameCN.PadRight(20) + "\t\t" +
                 vehicleMaps[i].mapData.Name.PadRight(20) + "\t\t" +
                 vehicleMaps[i].mapData.MapID.PadRight(20) + "\t\t" +
-                controller.vehicleData.Weight.ToString().PadRight(10) + "\t\t" +
-                controller.vehicleData.GridCount.ToString().PadRight(10) + "\t\t" +
-                controller.vehicleData.MoveSpeed.ToString().PadRight(10) + "\t\t" +
-                controller.vehicleData.FuelConsumption.ToString().PadRight(10) + "\t\t" +
-                controller.vehicleData.GasObj.GetComponent<BaseObject>().NameCN;
+                vehicle.vehicleData.Weight.ToString().PadRight(10) + "\t\t" +
+                vehicle.vehicleData.GridCount.ToString().PadRight(10) + "\t\t" +
+                vehicle.vehicleData.MoveSpeed.ToString().PadRight(10) + "\t\t" +
+                vehicle.vehicleData.FuelConsumption.ToString().PadRight(10) + "\t\t" +
+                vehicle.vehicleData.GasObj.GetComponent<BaseObject>().NameCN;
         }
 
         File.WriteAllLines(path_CSV, sourceData);

@@ -109,29 +109,29 @@ public class UI_ToBeFoundPanel : MonoBehaviour
         {
             if (tempList[i].count>0)
             {
-                var Field = tempList[i];
-                var resourceStack = Field.resourceObj.GetComponent<BaseObject>();
+                var resource = tempList[i];
+                var resourceStack = resource.resourceObj.GetComponent<BaseObject>();
 
                 if (resourceStack.IsStack)
                 {
-                    var getOutputCount = Mathf.CeilToInt(Field.count) / Mathf.CeilToInt(resourceStack.StackCount) + (Mathf.CeilToInt(Field.count) % Mathf.CeilToInt(resourceStack.StackCount)==0?0:1);
+                    var getOutputCount = Mathf.CeilToInt(resource.count) / Mathf.CeilToInt(resourceStack.StackCount) + (Mathf.CeilToInt(resource.count) % Mathf.CeilToInt(resourceStack.StackCount)==0?0:1);
                     for (int j = 0; j < getOutputCount; j++)
                     {
                         if (foundCount<items.Length)
                         {
                             if (j == getOutputCount - 1)
                             {
-                                var count = Field.count % resourceStack.StackCount ;
+                                var count = resource.count % resourceStack.StackCount ;
                                 if (count == 0)
                                 {
                                     count = resourceStack.StackCount;
                                 }
 
-                                items[foundCount].ResetGridItem(true, Field.resourceObj.GetComponent<SpriteRenderer>().sprite, count.ToString(), Field.resourceObj, 1f);
+                                items[foundCount].ResetGridItem(true, resource.resourceObj.GetComponent<SpriteRenderer>().sprite, count.ToString(), resource.resourceObj, 1f);
                             }
                             else
                             {
-                                items[foundCount].ResetGridItem(true, Field.resourceObj.GetComponent<SpriteRenderer>().sprite, resourceStack.StackCount.ToString(), Field.resourceObj, 1f);
+                                items[foundCount].ResetGridItem(true, resource.resourceObj.GetComponent<SpriteRenderer>().sprite, resourceStack.StackCount.ToString(), resource.resourceObj, 1f);
 
                             }
                             foundCount++;
@@ -140,12 +140,12 @@ public class UI_ToBeFoundPanel : MonoBehaviour
                 }
                 else
                 {
-                    for (int j = 0; j < Field.count; j++)
+                    for (int j = 0; j < resource.count; j++)
                     {
                         if (foundCount < items.Length)
                         {
 
-                            items[foundCount].ResetGridItem(true, Field.resourceObj.GetComponent<SpriteRenderer>().sprite, "1", Field.resourceObj, Random.Range(0.4f, Random.Range(0.8f, 1f)));
+                            items[foundCount].ResetGridItem(true, resource.resourceObj.GetComponent<SpriteRenderer>().sprite, "1", resource.resourceObj, Random.Range(0.4f, Random.Range(0.8f, 1f)));
                             foundCount++;
                         }
                     }
@@ -352,13 +352,13 @@ public class UI_ToBeFoundPanel : MonoBehaviour
         {
             if (Random.Range(0f, 1f) <= map.mapData.ResourcesToBeFounds[i].probability)
             {
-                var Field = map.mapData.ResourcesToBeFounds[i];
+                var resource = map.mapData.ResourcesToBeFounds[i];
 
-                var nullCount = getTheNullGridItemIndex(items.Length);
-                if (nullCount != -1)
+                var emptyIndex = getTheNullGridItemIndex(items.Length);
+                if (emptyIndex != -1)
                 {
                     var complete = Random.Range(0.3f,1f);
-                    items[nullCount].ResetGridItem(true, Field.resourceObj.GetComponent<SpriteRenderer>().sprite, Field.count.ToString(), Field.resourceObj,complete);
+                    items[emptyIndex].ResetGridItem(true, resource.resourceObj.GetComponent<SpriteRenderer>().sprite, resource.count.ToString(), resource.resourceObj,complete);
 
 
                 }
@@ -547,21 +547,21 @@ public class UI_ToBeFoundPanel : MonoBehaviour
 
         }
 
-        int count2 = 0; 
+        int gridCount = 0; 
         if (exploreMap.GetComponent<ExtendHouse>()!=null)
         {
-            count2 = exploreMap.GetComponent<ExtendHouse>().GetGridCount(exploreMap.mapData.MapID);
+            gridCount = exploreMap.GetComponent<ExtendHouse>().GetGridCount(exploreMap.mapData.MapID);
         }
         else if(exploreMap.GetComponent<Vehicle>() != null)
         {
-            count2 = exploreMap.GetComponent<Vehicle>().vehicleData.GridCount;
+            gridCount = exploreMap.GetComponent<Vehicle>().vehicleData.GridCount;
         }
            
-        var blackCount = getTheNullGridItemIndex(count2);
+        var emptyIndex = getTheNullGridItemIndex(gridCount);
 
-        if (blackCount != -1)
+        if (emptyIndex != -1)
         {
-            items[blackCount].ResetGridItem(true, sp, count.ToString(), obj, complete);
+            items[emptyIndex].ResetGridItem(true, sp, count.ToString(), obj, complete);
             return 0f;
         }
 
@@ -632,11 +632,11 @@ public class UI_ToBeFoundPanel : MonoBehaviour
 
 
                 var vehicle = exploreMap.GetComponent<Vehicle>();
-                var gridCount2 = vehicle.vehicleData.GridCount;
+                var vehicleGridCount = vehicle.vehicleData.GridCount;
 
                 for (int i = 0; i < items.Length; i++)
                 {
-                    if (i < gridCount2)
+                    if (i < vehicleGridCount)
                     {
                         items[i].ResetGridItem(true);
                     }
@@ -768,9 +768,9 @@ public class UI_ToBeFoundPanel : MonoBehaviour
             DataManager.Instance.SaveWarehouseData(exploreMap.mapData.MapID, items);
         }
 
-        for (int i2 = 0; i2 < items.Length; i2++)
+        for (int i = 0; i < items.Length; i++)
         {
-            items[i2].ResetGridItem(false);
+            items[i].ResetGridItem(false);
         }
         exploreMap = null;
 
@@ -929,11 +929,11 @@ public class UI_ToBeFoundPanel : MonoBehaviour
 
         var putCount = 0;
         
-        foreach (List<TempItemData> dataV in sortData.Values)
+        foreach (List<TempItemData> dataList in sortData.Values)
         {
-            for (int i = 0; i < dataV.Count; i++)
+            for (int i = 0; i < dataList.Count; i++)
             {
-                PutWarehouseItem(dataV[i].showSprite, float.Parse(dataV[i].count), dataV[i].resourceObj, dataV[i].complete);
+                PutWarehouseItem(dataList[i].showSprite, float.Parse(dataList[i].count), dataList[i].resourceObj, dataList[i].complete);
                 putCount++;
 
             }

@@ -302,27 +302,27 @@ public class UI_WorkPanel : MonoBehaviour
 
         for (int i = 0; i < manual.NeedResources.Length; i++)
         {
-            BaseObject _t = manual.NeedResources[i].NeedObjs.GetComponent<BaseObject>();
-            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(_t.ID, manual.NeedResources[i].NeedCount * makeCount, false))
+            BaseObject needObject = manual.NeedResources[i].NeedObjs.GetComponent<BaseObject>();
+            if (UI_GameCanvas.controller.BackpackPanel.IsHaveTheResource(needObject.ID, manual.NeedResources[i].NeedCount * makeCount, false))
             {
                 if (isChinese)
                 {
-                    s += _t.NameCN + "x" + manual.NeedResources[i].NeedCount * makeCount + ",";
+                    s += needObject.NameCN + "x" + manual.NeedResources[i].NeedCount * makeCount + ",";
                 }
                 else
                 {
-                    s += _t.NameEN + " x " + manual.NeedResources[i].NeedCount * makeCount + ",";
+                    s += needObject.NameEN + " x " + manual.NeedResources[i].NeedCount * makeCount + ",";
                 }
             }
             else
             {
                 if (isChinese)
                 {
-                    s += "<color=#ff7030>" + _t.NameCN + "x" + manual.NeedResources[i].NeedCount * makeCount + "</color>,";
+                    s += "<color=#ff7030>" + needObject.NameCN + "x" + manual.NeedResources[i].NeedCount * makeCount + "</color>,";
                 }
                 else
                 {
-                    s += "<color=#ff7030>" + _t.NameEN + " x " + manual.NeedResources[i].NeedCount * makeCount + "</color>,";
+                    s += "<color=#ff7030>" + needObject.NameEN + " x " + manual.NeedResources[i].NeedCount * makeCount + "</color>,";
                 }
                 makeBtn.interactable = false;
             }

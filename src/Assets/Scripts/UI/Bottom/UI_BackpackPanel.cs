@@ -457,8 +457,8 @@ public class UI_BackpackPanel : MonoBehaviour
                 if (items[i].resourceObj && items[i].resourceObj.GetComponent<BaseObject>().ID == obj.GetComponent<BaseObject>().ID)
                 {
                     float oldCount = float.Parse(items[i].countTxt.text);
-                    float staackCount = items[i].resourceObj.GetComponent<BaseObject>().StackCount;
-                    if (oldCount + result <= staackCount)
+                    float stackCount = items[i].resourceObj.GetComponent<BaseObject>().StackCount;
+                    if (oldCount + result <= stackCount)
                     {
                         items[i].ResetGridItem(items[i], oldCount + result);
                         ResetBackpackUseData();
@@ -466,8 +466,8 @@ public class UI_BackpackPanel : MonoBehaviour
                     }
                     else
                     {
-                        items[i].ResetGridItem(items[i], staackCount);
-                        result -= (staackCount - oldCount);
+                        items[i].ResetGridItem(items[i], stackCount);
+                        result -= (stackCount - oldCount);
                     }
                 }
             }

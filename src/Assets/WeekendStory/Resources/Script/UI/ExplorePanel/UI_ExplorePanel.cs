@@ -126,13 +126,13 @@ public class UI_ExplorePanel : MonoBehaviour
 
         UI_GameCanvas.controller.TopPanel.ResetTopColorExplore();
         StartCoroutine(IE_resetExplorePanelInfo());
-        show();
+        showInsertAd();
     }
-    int count = 0;
-    void show()
+    int exploreCount = 0;
+    void showInsertAd()
     {
-        count++;
-        if(count % 5 == 0)
+        exploreCount++;
+        if(exploreCount % 5 == 0)
         {
             NativePlugin.ShowInsertAd();
             UI_GameCanvas.controller.ClickPanel.OnOpenPausePanel(null,null);

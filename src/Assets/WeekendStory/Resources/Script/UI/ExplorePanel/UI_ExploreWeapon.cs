@@ -25,8 +25,8 @@ public class UI_ExploreWeapon : MonoBehaviour
 
             if (weaponBulletCountTxt)
             {
-                GameObject b = item.resourceObj.GetComponent<Weapon>().weaponData.Bullet;
-                bulletCount = UI_GameCanvas.controller.BackpackPanel.GetItemsRescoureCount(b.GetComponent<BaseObject>().ID);
+                GameObject bullet = item.resourceObj.GetComponent<Weapon>().weaponData.Bullet;
+                bulletCount = UI_GameCanvas.controller.BackpackPanel.GetItemsRescoureCount(bullet.GetComponent<BaseObject>().ID);
                 weaponBulletCountTxt.text = bulletCount.ToString();
             }
         }
