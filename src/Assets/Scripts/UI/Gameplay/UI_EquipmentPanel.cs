@@ -72,14 +72,14 @@ public class UI_EquipmentPanel : MonoBehaviour
         }
     }
 
-    //Story 通过标志，表示关闭的同时是否保存数据
+    //通过标志，表示关闭的同时是否保存数据
     public void OnCloseEquipmentPanel(bool isSave)
     {
         gameObject.SetActive(false);
         UI_GameCanvas.controller.BackpackPanel.OnCloseBackpackPanel(isSave);
     }
 
-    //Story 获取穿戴设备的总重量
+    //获取穿戴设备的总重量
     public float GetEquipmentUseWeight()
     {
         //Equipment
@@ -221,7 +221,7 @@ public class UI_EquipmentPanel : MonoBehaviour
         return attack;
     }
 
-    //Story 装备损耗
+    //装备损耗
     public void ResetEquipmentLoss(float loss)
     {
         Debug.Log("Loss:" + loss);
