@@ -164,9 +164,9 @@ public class JobTests : Play
         Assert.Equal(36f, people.warm);
         canvas.BackpackPanel.PutBackpackItem(null, 1, BaseObjectManager.Instance.GetResourceByName("NightGlasses"), 1);
         Do("click Canvas/BackpackPanel/Grid/Cell_6", "click Canvas/BackpackPanel/Use");
-        TimeController.Instance.timeInDay = 22 * 30;
+        TimeController.Instance.timeInDay = 22 * TimeController.Instance.H1InGameToRealWorldInt;
         Assert.Equal(2f, canvas.EquipmentPanel.GetSightDistance());
-        TimeController.Instance.timeInDay = 12 * 30;
+        TimeController.Instance.timeInDay = 12 * TimeController.Instance.H1InGameToRealWorldInt;
         Assert.Equal(0f, canvas.EquipmentPanel.GetSightDistance());
     }
 

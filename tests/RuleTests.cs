@@ -122,11 +122,11 @@ public class RuleTests : Play
         Assert.Equal(string.Empty, time.ToFormatTime(0));
         Assert.Equal("02:30", time.ToFormatTime(75));
         Map forest = game.Find("Canvas/Map/Content/Forest").GetComponent<Map>();
-        time.timeInDay = 22 * 30 + 1;
+        time.timeInDay = 22 * time.H1InGameToRealWorldInt + 1;
         Assert.False(time.IsDaylight());
         Assert.False(forest.IsRightTimeEnter());
         Has(Do("click Canvas/Map/Content/Forest"), "MapPanel/TravelTime");
-        time.timeInDay = 10 * 30;
+        time.timeInDay = 10 * time.H1InGameToRealWorldInt;
         Assert.True(time.IsDaylight());
         Assert.True(forest.IsRightTimeEnter());
         time.survivalDayCount = 3;
@@ -138,7 +138,7 @@ public class RuleTests : Play
     {
         NewGame();
         TravelTo("Forest");
-        TimeController.Instance.timeInDay = 23 * 30;
+        TimeController.Instance.timeInDay = 23 * TimeController.Instance.H1InGameToRealWorldInt;
         Has(Operate("Forest"), "Canvas/MapPanel/NotOpenTime");
         Assert.DoesNotContain("Canvas/ExplorePanel", Screen);
     }
