@@ -8,7 +8,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
     void Start()
     {
-        IsSimpleGame = (PlayerPrefs.GetInt("KEY_SIMPLE", -1) == 1) ? true : false;
+        IsSimpleGame = PlayerPrefs.GetInt("KEY_SIMPLE", -1) == 1;
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     /// </summary>
     public bool IsHaveSurvivalLife()
     {
-        return (PlayerPrefs.GetInt(key_HaveSurvivalLife, -1) == 1) ? true : false;
+        return PlayerPrefs.GetInt(key_HaveSurvivalLife, -1) == 1;
     }
     /// <summary>
     /// 保存游戏

@@ -881,8 +881,7 @@ public class UI_ToBeFoundPanel : MonoBehaviour
     private Vector3 getShowInfoPanelPosition(int index)
     {
         var posInterval = new Vector3(0f, 1.2f, 0f);
-        var realPos = items[index].transform.position+posInterval;
-        return realPos;
+        return items[index].transform.position+posInterval;
     }
 
 

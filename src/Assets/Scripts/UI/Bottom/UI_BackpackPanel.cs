@@ -698,7 +698,7 @@ public class UI_BackpackPanel : MonoBehaviour
 
     public bool IsHaveNullItem()
     {
-        return getTheNullGridItemIndex() == -1 ? false : true;
+        return getTheNullGridItemIndex() != -1;
     }
 
     /// <summary>

@@ -102,9 +102,7 @@ public class UI_CharacterPanel : MonoBehaviour
     /// <returns></returns>
     private string formatName()
     {
-        string name = nameIF.text;
-        name = name.Trim();
-        return name;
+        return nameIF.text.Trim();
     }
 
     /// <summary>

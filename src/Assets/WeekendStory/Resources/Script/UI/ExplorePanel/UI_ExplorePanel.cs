@@ -254,8 +254,7 @@ public class UI_ExplorePanel : MonoBehaviour
         int g = Mathf.RoundToInt(color.g * 255.0f);
         int b = Mathf.RoundToInt(color.b * 255.0f);
         int a = Mathf.RoundToInt(color.a * 255.0f);
-        string hex = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
-        return hex;
+        return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
     }
 
     public void OnUseMedicineClick()
